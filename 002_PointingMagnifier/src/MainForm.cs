@@ -2264,6 +2264,7 @@ namespace PointingMagnifier
             this.chkArrows.TabIndex = 0;
             this.chkArrows.Text = "Arrows nudge cursor/lens by (pixels)";
             this.chkArrows.UseVisualStyleBackColor = true;
+            this.chkArrows.CheckedChanged += new EventHandler(this.chkArrows_CheckedChanged);
             // 
             // numArrows
             // 
@@ -2280,6 +2281,7 @@ namespace PointingMagnifier
             this.numArrows.Size = new Size(71, 26);
             this.numArrows.TabIndex = 1;
             this.numArrows.Value = new decimal(new int[] { 50, 0, 0, 0 });
+            this.numArrows.ValueChanged += new EventHandler(this.numArrows_ValueChanged);
             // 
             // MainForm
             // 
