@@ -5,7 +5,9 @@
  * libuser32.so, which Mono loads for AlreNor's [DllImport("user32.dll")] declarations, and it
  * holds only the entry points that AlreNor.Windows.Win32 declares. Each answers plainly, as a
  * call that succeeded and changed nothing, except these, whose callers rely on their work:
- *  - PostMessageW delivers the message to the window's WndProc through Mono's X11 queue;
+ *  - PostMessageW delivers the message to the window's WndProc through Mono's X11 queue; X
+ *    carries 32-bit values, so a wider lParam (a record's address) travels as a small token
+ *    that GetRawInputData turns back into the address;
  *  - SetWindowLongW keeps each window's value and GetWindowLongW gives it back;
  *  - SystemParametersInfoW keeps the mouse speed that is set, starting at 10;
  *  - GetRawInputData reads a RAWINPUT record of this process, whose address is the handle,
@@ -22,6 +24,11 @@ typedef int BOOL;
 
 static Display *display;
 
+#define MAX_POSTED 64
+
+static intptr_t posted[MAX_POSTED];
+static unsigned nposted;
+
 /* Mono's X11 driver takes a ClientMessage of this type as a message posted to the window. */
 BOOL PostMessageW(void *hwnd, uint32_t msg, uintptr_t wParam, intptr_t lParam)
 {
@@ -30,6 +37,11 @@ BOOL PostMessageW(void *hwnd, uint32_t msg, uintptr_t wParam, intptr_t lParam)
 
     if (!display && !(display = XOpenDisplay(NULL)))
         return 0;
+    if ((uintptr_t)lParam > 0xFFFFFFFFu) {
+        unsigned slot = nposted++ % MAX_POSTED;
+        posted[slot] = lParam;
+        lParam = slot + 1;
+    }
     memset(&ev, 0, sizeof ev);
     ev.xclient.type = ClientMessage;
     ev.xclient.window = (Window)(uintptr_t)hwnd;
@@ -143,6 +155,8 @@ int GetRawInputData(void *handle, uint32_t command, void *data, uint32_t *size, 
 {
     const RAWINPUTHEADER *record = handle;
 
+    if ((uintptr_t)handle >= 1 && (uintptr_t)handle <= MAX_POSTED)
+        record = (const RAWINPUTHEADER *)posted[(uintptr_t)handle - 1];
     if (!record)
         return -1;
     if (!data) {

@@ -653,6 +653,9 @@ namespace PointingMagnifier
 				// kill the timer
 				tmrAnimateLens.Stop();
 
+				// end at the full lens size, which the last tick may have fallen short of
+				Radius = (int)( _main.Model.Radius * _main.Model.Magnification );
+
 				// move the lens back onscreen if it extends past the screen
 				Screen screen = Screen.FromPoint( Center );
 				if( !screen.Bounds.Contains( Bounds ) )

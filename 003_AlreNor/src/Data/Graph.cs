@@ -1354,7 +1354,7 @@ namespace AlreNor.Data
                 {
                     if ( _connections[n].To == this )
                     {
-                        var del = Disconnect( _connections[n].From );
+                        var del = _connections[n].From.Disconnect( this );
                         if ( del == 2 ) // added to make C# collections work
                             n--;
                         num_conns += del;

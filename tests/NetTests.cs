@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using AlreNor.Net;
+using Xunit;
+
+namespace PointingMagnifier.Tests
+{
+    /// <summary>
+    /// NetSender, NetListener and WebSocketListener over loopback.
+    /// </summary>
+    public class NetTests
+    {
+        private class Sender : NetSender
+        {
+            public NetworkStream Stream { get { return _client.GetStream(); } }
+        }
+
+        /// <summary>
+        /// Ends the listening thread by closing the client's stream, which the thread then finds
+        /// closed. Stop would end it with Thread.Abort, which now and then crashes Mono 6.8.
+        /// </summary>
+        private class Listener : NetListener
+        {
+            public Listener(Control owner) : base(owner) { }
+            public void End() { _clientStream.Close(); while (IsListening) Thread.Sleep(10); }
+        }
+
+        private class WSListener : WebSocketListener
+        {
+            public WSListener(Control owner) : base(owner) { }
+            public void End() { _clientStream.Close(); while (IsListening) Thread.Sleep(10); }
+        }
+
+        private static int FreePort()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        private static void WaitFor(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(5);
+            while (!done() && DateTime.Now < end)
+            {
+                App.Pump(20);
+            }
+        }
+
+        private static byte[] ReadBytes(NetworkStream stream, int count)
+        {
+            stream.ReadTimeout = 5000;
+            byte[] buffer = new byte[count];
+            int read = 0;
+            while (read < count)
+            {
+                read += stream.Read(buffer, read, count - read);
+            }
+            return buffer;
+        }
+
+        private static string Read(NetworkStream stream, int count)
+        {
+            return Encoding.UTF8.GetString(ReadBytes(stream, count));
+        }
+
+        [Fact]
+        public void SenderReachesListenerAndListenerAnswers()
+        {
+            using (Form owner = new Form())
+            {
+                IntPtr handle = owner.Handle; // events arrive through the owner's BeginInvoke
+                int port = FreePort();
+                Listener listener = new Listener(owner);
+                listener.IP = "127.0.0.1";
+                listener.Port = port;
+                List<string> received = new List<string>();
+                int connects = 0;
+                listener.NetDataEvent += (s, e) => received.Add(e.Data);
+                listener.NetEvent += (s, e) => connects++;
+                listener.Start();
+                WaitFor(() => listener.IsListening);
+                Thread.Sleep(200);
+
+                Sender sender = new Sender();
+                sender.IP = "127.0.0.1";
+                sender.Port = port;
+                Assert.True(sender.Connect());
+                Assert.True(sender.Send("hello"));
+                WaitFor(() => received.Count == 1 && connects == 1);
+                Assert.Equal(new[] { "hello" }, received.ToArray());
+
+                Assert.True(listener.Send("back"));
+                Assert.Equal("back", Read(sender.Stream, 4));
+                listener.End();
+                Assert.False(listener.IsConnected);
+                Assert.False(listener.Send("gone"));
+                sender.Disconnect();
+                Assert.False(sender.IsConnected);
+            }
+        }
+
+        [Fact]
+        public void WebSocketListenerShakesHandsDecodesAndFrames()
+        {
+            using (Form owner = new Form())
+            {
+                IntPtr handle = owner.Handle;
+                int port = FreePort();
+                WSListener listener = new WSListener(owner);
+                listener.Port = port;
+                List<string> received = new List<string>();
+                listener.NetDataEvent += (s, e) => received.Add(e.Data);
+                listener.Start();
+                WaitFor(() => listener.IsListening);
+                Thread.Sleep(200);
+
+                using (TcpClient client = new TcpClient())
+                {
+                    client.Connect(IPAddress.Loopback, port);
+                    NetworkStream stream = client.GetStream();
+                    byte[] hello = Encoding.UTF8.GetBytes("GET /chat HTTP/1.1\r\nHost: localhost\r\nUpgrade: websocket\r\n"
+                        + "Connection: Upgrade\r\nSec-WebSocket-Key: dGhlIHNhbXBsZSBub25jZQ==\r\nSec-WebSocket-Version: 13\r\n\r\n");
+                    stream.Write(hello, 0, hello.Length);
+                    string nl = Environment.NewLine;
+                    string answer = "HTTP/1.1 101 Switching Protocols" + nl + "Connection: Upgrade" + nl + "Upgrade: websocket" + nl
+                        + "Sec-WebSocket-Accept: s3pPLMBiTxaQ9kYGzzhZRbK+xOo=" + nl + nl;
+                    Assert.Equal(answer, Read(stream, Encoding.UTF8.GetByteCount(answer)));
+
+                    // A masked text frame from the client.
+                    byte[] mask = { 0x37, 0xfa, 0x21, 0x3d };
+                    byte[] payload = Encoding.UTF8.GetBytes("Hello");
+                    byte[] frame = new byte[6 + payload.Length];
+                    frame[0] = 0x81;
+                    frame[1] = (byte)(0x80 | payload.Length);
+                    Array.Copy(mask, 0, frame, 2, 4);
+                    for (int i = 0; i < payload.Length; i++)
+                    {
+                        frame[6 + i] = (byte)(payload[i] ^ mask[i % 4]);
+                    }
+                    stream.Write(frame, 0, frame.Length);
+                    WaitFor(() => received.Count == 1);
+                    Assert.Equal(new[] { "Hello" }, received.ToArray());
+
+                    Assert.True(listener.Send("Hi"));
+                    Assert.Equal(new byte[] { 0x81, 2, (byte)'H', (byte)'i' }, ReadBytes(stream, 4));
+                    Assert.True(listener.Send(new string('x', 300)));
+                    Assert.Equal(new byte[] { 0x81, 126, 0x01, 0x2c }, ReadBytes(stream, 4));
+                    listener.End();
+                }
+            }
+        }
+    }
+}
