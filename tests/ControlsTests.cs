@@ -172,13 +172,13 @@ namespace PointingMagnifier.Tests
         {
             KeyShortcut picker = new KeyShortcut();
             ComboBox list = App.Get<ComboBox>(picker, "cboKey");
-            Assert.DoesNotContain(Keys.Tab, list.Items.Cast<Keys>());
-            picker.IncludeTab = true;
-            Assert.Contains(Keys.Tab, list.Items.Cast<Keys>());
-
             List<Keys> changes = new List<Keys>();
             picker.ShortcutChanged += (s, e) => changes.Add(e);
             picker.Shortcut = Keys.Control | Keys.Shift | Keys.F9;
+            Assert.DoesNotContain(Keys.Tab, list.Items.Cast<Keys>());
+            picker.IncludeTab = true;
+            Assert.Contains(Keys.Tab, list.Items.Cast<Keys>());
+            Assert.Equal(Keys.Control | Keys.Shift | Keys.F9, picker.Shortcut);
             picker.Shortcut = Keys.Alt | Keys.D7; // a key the list lacks is added
             Assert.Empty(changes);
             Assert.Equal(Keys.Alt | Keys.D7, picker.Shortcut);

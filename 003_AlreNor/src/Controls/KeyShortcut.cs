@@ -147,6 +147,8 @@ namespace AlreNor.Controls
       {
         _includeTab = value;
         Keys keys = Shortcut;
+        // Refilling clears the pick for a moment; that is no change of the user's.
+        _settingShortcut = true;
         FillBaseKeys();
         Shortcut = keys;
       }
