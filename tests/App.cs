@@ -39,13 +39,11 @@ namespace PointingMagnifier.Tests
         }
 
         /// <summary>
-        /// Closes MainForm as Exit does. Mono's NotifyIcon doesn't join its container, so the tray
-        /// icon is disposed here, on the thread that made it, rather than by a finalizer at exit.
+        /// Closes MainForm as Exit does.
         /// </summary>
         public static void Close(MainForm form)
         {
             form.Close();
-            Field<NotifyIcon>(form, "sysIcon").Dispose();
             Pump();
         }
 

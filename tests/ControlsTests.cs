@@ -87,28 +87,42 @@ namespace PointingMagnifier.Tests
                 clicks.Select(e => string.Format("{0} {1:0.#} {2:0.#}", e.ButtonID, e.ValueBefore, e.ValueAfter)));
         }
 
-        private class TypedBox : EnterEscNumericUpDown
+        /// <summary>
+        /// Selects the box's text and types over it as the keyboard does, then presses the key.
+        /// </summary>
+        private static void Type(NumericUpDown box, string text, Keys key)
         {
-            public void Type(string text, Keys key)
+            const uint WM_KEYDOWN = 0x0100;
+            TextBox edit = (TextBox)box.Controls[1];
+            edit.SelectAll();
+            // The message loop translates each key down into the character it types.
+            foreach (char c in text)
             {
-                Controls[1].Text = text;
-                OnKeyDown(new KeyEventArgs(key));
+                Win32.PostMessage(edit.Handle, WM_KEYDOWN, c, 0);
             }
+            App.Pump();
+            Win32.PostMessage(edit.Handle, WM_KEYDOWN, (uint)key, 0);
+            App.Pump();
         }
 
         [Fact]
         public void EnterTakesTheTypedValueAndEscapeGivesTheOldOneBack()
         {
-            TypedBox box = new TypedBox();
-            box.Maximum = 100;
-            box.Value = 20;
-            box.Type("35", Keys.Escape);
-            Assert.Equal(20, box.Value);
-            Assert.Equal("20", box.Text);
-            box.Type("35", Keys.Enter);
-            Assert.Equal(35, box.Value);
-            box.Type("500", Keys.Enter);
-            Assert.Equal(100, box.Value);
+            using (Form form = new Form())
+            {
+                EnterEscNumericUpDown box = new EnterEscNumericUpDown();
+                box.Maximum = 100;
+                box.Value = 20;
+                form.Controls.Add(box);
+                form.Show();
+                Type(box, "35", Keys.Escape);
+                Assert.Equal(20, box.Value);
+                Assert.Equal("20", box.Text);
+                Type(box, "35", Keys.Enter);
+                Assert.Equal(35, box.Value);
+                Type(box, "500", Keys.Enter);
+                Assert.Equal(100, box.Value);
+            }
         }
 
         [Fact]

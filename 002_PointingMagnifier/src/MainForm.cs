@@ -236,12 +236,14 @@ namespace PointingMagnifier
 
         /// <summary>
         /// Raw input is unregistered first so no shortcut reaches the cursor while it closes. The
-        /// settings are saved last.
+        /// tray icon is disposed here, as not every runtime puts it in components. The settings
+        /// are saved last.
         /// </summary>
         private void MainForm_FormClosed(object sender, FormClosedEventArgs e)
         {
             _rik?.Unregister();
             _cursor.Close();
+            sysIcon.Dispose();
             _model.WriteToSettings();
         }
 

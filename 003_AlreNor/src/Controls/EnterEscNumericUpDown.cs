@@ -44,6 +44,8 @@ namespace AlreNor.Controls
       else if ( e.KeyCode == Keys.Escape )
       {
         // Value changes only when text is taken, so it still holds the value from before typing.
+        // The edit is dropped first, or UpdateEditText would parse the typed text into Value.
+        UserEdit = false;
         UpdateEditText();
         e.Handled = true;
         e.SuppressKeyPress = true;
