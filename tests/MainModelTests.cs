@@ -62,12 +62,20 @@ namespace PointingMagnifier.Tests
         [InlineData("<Pointing_Magnifier_2><CursorOnStart bool=\"true\" /></Pointing_Magnifier_2>")]
         [InlineData("<Pointing_Magnifier_3><SettingsOnStart bool=\"true\" /></Pointing_Magnifier_3>")]
         [InlineData("<Pointing_Magnifier_3><CursorOnStart bool=\"maybe\" /></Pointing_Magnifier_3>")]
+        [InlineData(null)] // no file at all
         public void OpenSettingsGivesNullForAFileThatIsNotAPointingMagnifier3File(string xml)
         {
             string path = Path.GetTempFileName();
             try
             {
-                File.WriteAllText(path, xml);
+                if (xml == null)
+                {
+                    File.Delete(path);
+                }
+                else
+                {
+                    File.WriteAllText(path, xml);
+                }
                 Assert.Null(MainModel.ReadFromXML(path));
             }
             finally

@@ -298,11 +298,14 @@ namespace PointingMagnifier
         public bool WriteToXML(String path)
         {
             bool success  = true;
-            XmlTextWriter writer = new XmlTextWriter(path, Encoding.UTF8);
-            writer.Formatting = Formatting.Indented;
+            XmlTextWriter writer = null;
 
             try
             {
+                // Created inside the try, so a bad path also returns false.
+                writer = new XmlTextWriter(path, Encoding.UTF8);
+                writer.Formatting = Formatting.Indented;
+
                 // true writes standalone="yes" in the declaration.
                 writer.WriteStartDocument(true);
                 
@@ -413,15 +416,18 @@ namespace PointingMagnifier
         public static MainModel ReadFromXML(String path)
         {
             MainModel main = new MainModel();
-            XmlTextReader reader = new XmlTextReader(new StreamReader(path, Encoding.UTF8));
-            // Indented output puts whitespace between elements. Skipping it lets each Read() land
-            // directly on the next element.
-            reader.WhitespaceHandling = WhitespaceHandling.None;
-            // No DTD or external entity referenced by the file is fetched.
-            reader.XmlResolver = null;
+            XmlTextReader reader = null;
 
             try
             {
+                // Opened inside the try, so a missing or locked file also gives null.
+                reader = new XmlTextReader(new StreamReader(path, Encoding.UTF8));
+                // Indented output puts whitespace between elements. Skipping it lets each Read()
+                // land directly on the next element.
+                reader.WhitespaceHandling = WhitespaceHandling.None;
+                // No DTD or external entity referenced by the file is fetched.
+                reader.XmlResolver = null;
+
                 // Skips the declaration and any leading comments to reach the root.
                 reader.MoveToContent();
                 if (!reader.IsStartElement("Pointing_Magnifier_2"))

@@ -309,13 +309,13 @@ namespace PointingMagnifier {
 
     public bool WriteToXML(string path) {
       bool result = true;
-
-      // Creating the writer sits outside the try, so a bad path throws to the caller. Only
-      // failures while writing return false.
-      XmlTextWriter writer = new XmlTextWriter(path, Encoding.UTF8);
-      writer.Formatting = Formatting.Indented;
+      XmlTextWriter writer = null;
 
       try {
+        // Created inside the try, so a bad path also returns false.
+        writer = new XmlTextWriter(path, Encoding.UTF8);
+        writer.Formatting = Formatting.Indented;
+
         writer.WriteStartDocument(true);
 
         // The root name and element order are checked one by one in ReadFromXML. Changing either
@@ -420,19 +420,18 @@ namespace PointingMagnifier {
 
     public static MainModel ReadFromXML(string path) {
       MainModel result = new MainModel();
-
-      // Opening the file sits outside the try, so a missing or unreadable file throws to the
-      // caller instead of returning null.
-      XmlTextReader reader = new XmlTextReader(new StreamReader(path, Encoding.UTF8));
-      // Without this, the whitespace nodes from the indented output would be returned by Read and
-      // fail the name checks.
-      reader.WhitespaceHandling = WhitespaceHandling.None;
-      // A document carrying a DTD raises XmlException here, and with no resolver nothing outside
-      // the file is loaded.
-      reader.DtdProcessing = DtdProcessing.Prohibit;
-      reader.XmlResolver = null;
+      XmlTextReader reader = null;
 
       try {
+        // Opened inside the try, so a missing or unreadable file also gives null.
+        reader = new XmlTextReader(new StreamReader(path, Encoding.UTF8));
+        // Without this, the whitespace nodes from the indented output would be returned by Read
+        // and fail the name checks.
+        reader.WhitespaceHandling = WhitespaceHandling.None;
+        // A document carrying a DTD raises XmlException here, and with no resolver nothing
+        // outside the file is loaded.
+        reader.DtdProcessing = DtdProcessing.Prohibit;
+        reader.XmlResolver = null;
 
         reader.MoveToContent();
         if (!reader.IsStartElement("Pointing_Magnifier_3"))//assume format/grammar <Pointing_Magnifier_3/>
