@@ -131,6 +131,33 @@ namespace PointingMagnifier.Tests
         }
 
         [Fact]
+        public void OpenSettingsAppliesTheFilesSettings()
+        {
+            MainModel stored = new MainModel();
+            stored.MagnifiedGain = 7;
+            stored.ArrowNudge = -30;
+            MainForm form = App.Start(stored);
+            try
+            {
+                // What File > Open Settings applies once the user says Yes; the speed and arrow
+                // checkboxes stay as they are.
+                MainModel file = new MainModel();
+                file.MagnifiedGain = 12;
+                file.ArrowNudge = -80;
+                typeof(MainForm).GetMethod("LoadModelValues", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(form, new object[] { file });
+                Assert.Equal(12, App.Get<TrackBar>(form, "trkSpeed").Value);
+                Assert.Equal(12, form.Model.MagnifiedGain);
+                Assert.Equal(80m, App.Get<NumericUpDown>(form, "numArrows").Value);
+                Assert.Equal(-80, form.Model.ArrowNudge);
+            }
+            finally
+            {
+                App.Close(form);
+            }
+        }
+
+        [Fact]
         public void ExitSavesTheSettingsAndTheNextStartReadsThem()
         {
             MainForm form = App.Start();
@@ -194,8 +221,8 @@ namespace PointingMagnifier.Tests
         [Fact]
         public void AboutBoxBuildsItsPageFromTheAssemblyAttributes()
         {
-            string page = Path.GetTempPath() + "AboutPM3.html";
             AboutForm about = new AboutForm();
+            string page = App.Field<string>(about, "AboutFilePath");
             about.Show();
             App.Pump();
             string html = File.ReadAllText(page);

@@ -14,8 +14,8 @@ namespace PointingMagnifier
 	public class AboutForm : System.Windows.Forms.Form
 	{
         /// <summary>
-        /// Every AboutForm uses this same name in the user's temp folder, so all open instances
-        /// share one file.
+        /// Every AboutForm uses this name in the user's temp folder, after the number of its
+        /// process, so that closing one running copy's box does not delete another's page.
         /// </summary>
         private static readonly string AboutFileName = "AboutPM3.html";
         private readonly string AboutFilePath;
@@ -33,7 +33,7 @@ namespace PointingMagnifier
             InitializeComponent();
             // GetTempPath returns a path ending in a separator, so plain concatenation gives a
             // valid file path.
-            AboutFilePath = Path.GetTempPath() + AboutFileName;
+            AboutFilePath = Path.GetTempPath() + System.Diagnostics.Process.GetCurrentProcess().Id + "_" + AboutFileName;
         }
 
 
@@ -61,12 +61,16 @@ namespace PointingMagnifier
             catch (System.IO.IOException ex)
             {
                 System.Console.WriteLine(ex);
+                // The null below keeps finally from closing the file, so it is closed here. The
+                // close flushes and fails again, but it releases the file first.
+                try { AboutWriter?.Close(); } catch (System.IO.IOException) { }
                 // A null writer tells the display step below that the file is unusable.
                 AboutWriter = null;
             }
             catch (Exception ex)
             {
                 System.Console.WriteLine(ex);
+                try { AboutWriter?.Close(); } catch (System.IO.IOException) { }
                 AboutWriter = null;
             }
             finally

@@ -215,6 +215,9 @@ namespace PointingMagnifier
 			// unregister _rim
 			_rim?.Unregister();
 
+			// stop handling session lock/unlock; the static event would keep this form alive
+			SystemEvents.SessionSwitch -= SystemEvents_SessionSwitch;
+
 			// demagnify if need be
 			if( _mode == CursorMode.Lens )
 			{
@@ -973,6 +976,7 @@ namespace PointingMagnifier
 				Win32.SetForegroundWindow( hWnd );
 				Win32.BringWindowToTop( hWnd );
 
+				_bmpLens?.Dispose();
 				_bmpLens = DrawingEx.ScrapePixelsFromScreen(
 					new Point( pos.X - radius, pos.Y - radius ),
 					new Size( radius * 2, radius * 2 ),
@@ -1470,6 +1474,7 @@ namespace PointingMagnifier
 					// remember what screen we're on
 					_dragScreen = screen;
 					Visible = false;
+					_bmpScreen?.Dispose();
 					_bmpScreen = DrawingEx.Screenshot( screen );
 					Visible = true;
 					Activate();
@@ -1488,6 +1493,7 @@ namespace PointingMagnifier
 				// and x 400, the crop starts at 525 and is 150 wide.
 				Rectangle srcRect = new Rectangle( (int)( ( x - radius ) * scaling ), (int)( ( y - radius ) * scaling ),
 					(int)( radius * 2.0 * scaling ), (int)( radius * 2.0 * scaling ) );
+				_bmpLens?.Dispose();
 				_bmpLens = DrawingEx.ScrapePixelsFromBitmap( _bmpScreen, srcRect );
 
 				// replot lens contents
@@ -1580,16 +1586,18 @@ namespace PointingMagnifier
 			if( _mode == CursorMode.Lens && _mouse == MouseState.DownOnLensBorder )
 			{
 				// With BringToTopOnMagnify, the window under the released lens is raised and the
-				// lens is refilled from the live screen rather than the drag screenshot.
+				// lens is refilled from the live screen rather than the drag screenshot, around the
+				// real point under its center.
 				if( _main.Model.BringToTopOnMagnify )
 				{
-					Point pos = Center;
+					Point pos = LensPointToScreen( Center );
 					int radius = _main.Model.Radius;
 					Visible = false;
 
 					IntPtr hWnd = WindowEx.GetWindowAt( pos, true );
 					Win32.SetForegroundWindow( hWnd );
 					Win32.BringWindowToTop( hWnd );
+					_bmpLens?.Dispose();
 					_bmpLens = DrawingEx.ScrapePixelsFromScreen(
 						new Point( pos.X - radius, pos.Y - radius ),
 						new Size( radius * 2, radius * 2 ),

@@ -717,10 +717,11 @@ namespace PointingMagnifier
             Rectangle screen = GetSmallestScreenRect();
             int side = Math.Min(screen.Width, screen.Height);
             // Keeps the magnified lens inside the smallest screen: the maximum factor is side / (2
-            // × radius), rounded to one decimal. With a 1920×1080 screen (side 1080) and radius
-            // 75, that is 1080 / 150 = 7.2. If the new maximum is below the current value,
-            // NumericUpDown clamps the value, which raises numMagnification_ValueChanged in turn.
-            numMagnification.Maximum = Math.Round(side / (numRadius.Value * 2m), 1);
+            // × radius), rounded down to one decimal, so the radius limit it sets in turn is not
+            // below this radius. With a 1920×1080 screen (side 1080) and radius 75, that is
+            // 1080 / 150 = 7.2. If the new maximum is below the current value, NumericUpDown
+            // clamps the value, which raises numMagnification_ValueChanged in turn.
+            numMagnification.Maximum = Math.Floor(side / (numRadius.Value * 2m) * 10m) / 10m;
         }
 
         private void lblMagnification_Click(object sender, EventArgs e)
@@ -1087,7 +1088,7 @@ namespace PointingMagnifier
             numRadius.Value = model.Radius;
             Rectangle screen = GetSmallestScreenRect();
             int side = Math.Min(screen.Width, screen.Height);
-            numMagnification.Maximum = Math.Round(side / ((decimal)model.Radius * 2m), 1);
+            numMagnification.Maximum = Math.Floor(side / ((decimal)model.Radius * 2m) * 10m) / 10m;
             model.Magnification = GeotrigEx.PinValue(model.Magnification, (double)numMagnification.Minimum, (double)numMagnification.Maximum);
             numMagnification.Value = (decimal)model.Magnification;
             numDragBorder.Value = (decimal)model.DragBorderPct;
@@ -1099,7 +1100,9 @@ namespace PointingMagnifier
             // When the gain is -1, the slider shows the system mouse speed but stays disabled.
             trkSpeed.Value = model.MagnifiedGain != -1 ? model.MagnifiedGain : (int)ControlPanelEx.MouseGain;
             chkSpeed.Checked = model.MagnifiedGain != -1;
-            trkSpeed.Enabled = chkSpeed.Checked;
+            // Setting the slider in code raises no Scroll, and an unchanged checkbox raises no
+            // CheckedChanged, so the handler is called directly to bring the gain into _model.
+            chkSpeed_CheckedChanged(this, EventArgs.Empty);
             chkEscape.Checked = model.EscToLeave;
             // ArrowNudge keeps the distance in its magnitude and the on/off state in its sign. For
             // example, 50 means arrows nudge by 50 pixels, and -50 means arrows are off with 50
@@ -1107,6 +1110,8 @@ namespace PointingMagnifier
             numArrows.Value = Math.Abs(model.ArrowNudge);
             chkArrows.Checked = model.ArrowNudge > 0;
             numArrows.Enabled = chkArrows.Checked;
+            // Neither handler stores the distance while arrows stay off, so it is stored here.
+            _model.ArrowNudge = (int)(chkArrows.Checked ? numArrows.Value : -numArrows.Value);
             keyCursor.Shortcut = model.CursorKeys;
             chkCursor.Checked = model.CursorKeys != Keys.None;
             keyCursor.Enabled = chkCursor.Checked;
