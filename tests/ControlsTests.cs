@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using AlreNor.Controls;
 using AlreNor.Optimization;
@@ -69,6 +70,16 @@ namespace PointingMagnifier.Tests
             Assert.Equal(4, box.Value);
             box.Increment = 3;
             Assert.Equal(2, box.Increment);
+
+            // Switching to odd numbers moves the value one up, and later changes still snap.
+            box.Even = false;
+            Assert.Equal(5, box.Value);
+            box.Value = 8;
+            Assert.Equal(7, box.Value);
+            // A step that would pass the maximum of 100 keeps the last value.
+            box.Value = 99;
+            box.UpButton();
+            Assert.Equal(99, box.Value);
         }
 
         [Fact]
@@ -225,6 +236,12 @@ namespace PointingMagnifier.Tests
                     _listeners.Clear();
                 }
             }
+
+            public void Raise(IntPtr hWnd)
+            {
+                OnMenuOpened(hWnd);
+                OnMenuClosed(hWnd);
+            }
         }
 
         [Fact]
@@ -241,6 +258,19 @@ namespace PointingMagnifier.Tests
             Assert.Equal("Listeners: <Open:42>; <:7>; ", watcher.NowListening);
             watcher.UnregisterListeners(false);
             Assert.Equal(0, watcher.Listeners);
+
+            // Every subscriber hears of a menu that opens and closes.
+            int heard = 0;
+            watcher.MenuOpened += (s, e) => Interlocked.Increment(ref heard);
+            watcher.MenuOpened += (s, e) => Interlocked.Increment(ref heard);
+            watcher.MenuClosed += (s, e) => Interlocked.Add(ref heard, 10);
+            watcher.MenuClosed += (s, e) => Interlocked.Add(ref heard, 10);
+            watcher.Raise(new IntPtr(42));
+            for (int i = 0; i < 100 && heard < 22; i++)
+            {
+                Thread.Sleep(20);
+            }
+            Assert.Equal(22, heard);
         }
     }
 }

@@ -30,6 +30,19 @@ namespace PointingMagnifier.Tests
             Assert.Equal("{V1=(1.5,-2), V2=(3,4.25), V3=(-6,7)}", u.ToString());
             Assert.Equal(u, TriangleR.FromString(u.ToString()));
             Assert.Equal(TriangleR.Empty, TriangleR.FromString("not a triangle"));
+
+            // The text is the same where the decimal separator is a comma.
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal("{V1=(1.5,-2), V2=(3,4.25), V3=(-6,7)}", u.ToString());
+                Assert.Equal(u, TriangleR.FromString(u.ToString()));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

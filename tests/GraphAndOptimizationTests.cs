@@ -35,6 +35,9 @@ namespace PointingMagnifier.Tests
             Assert.True(g.Disconnect(1, 2, true));
             Assert.False(g.GetNode(1).HasConnection(g.GetNode(2)));
             Assert.False(g.Disconnect(1, 2));
+            // Four links both ways are eight connections, each counted once.
+            Assert.Equal(8, g.GetAllConnections(true).Count);
+            Assert.Equal("Nodes: 5; Connections: 8", g.ToString());
 
             List<double> progress = new List<double>();
             List<List<Graph.Node>> clusters = g.Cluster(c => c.Weight < 1, p => progress.Add(p));
@@ -121,6 +124,7 @@ namespace PointingMagnifier.Tests
             public override double ComputeFitness(object state) { return _genes.Count(b => b); }
             public override bool IsFitEnough(object state = null) { return ComputeFitness(state) == 8; }
             public override bool HasConvergedWith(Organism o, object state = null) { return DNA.Equals(o.DNA); }
+            public Bits Born(double fitness) { _fitness = fitness; return this; }
             public override int Size { get { return 8; } }
             public override object this[int index] { get { return _genes[index]; } set { _genes[index] = (bool)value; } }
         }
@@ -134,6 +138,12 @@ namespace PointingMagnifier.Tests
             Organism best = eco.Evolve(population, new FitnessComparer(null), 500, 0.25, 0.1);
             Assert.Equal("11111111", best.DNA);
             Assert.Null(eco.Evolve(new List<Organism>(), new FitnessComparer(null), 10, 0.5));
+
+            // A fitness given at birth counts, also against an organism that has none.
+            Bits born = new Bits().Born(9);
+            List<Organism> pair = new List<Organism> { best, born };
+            pair.Sort(new FitnessComparer(null));
+            Assert.Same(born, pair[0]);
         }
     }
 }

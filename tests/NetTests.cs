@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -99,11 +100,20 @@ namespace PointingMagnifier.Tests
 
                 Assert.True(listener.Send("back"));
                 Assert.Equal("back", Read(sender.Stream, 4));
+                sender.Disconnect();
+                Assert.False(sender.IsConnected);
+
+                // Once the first sender has left, the listener takes the next one.
+                Sender next = new Sender();
+                next.Port = port;
+                Assert.True(next.Connect());
+                Assert.True(next.Send("again"));
+                WaitFor(() => received.Count == 2);
+                Assert.Equal(new[] { "hello", "again" }, received.ToArray());
                 listener.End();
                 Assert.False(listener.IsConnected);
                 Assert.False(listener.Send("gone"));
-                sender.Disconnect();
-                Assert.False(sender.IsConnected);
+                next.Disconnect();
             }
         }
 
@@ -122,7 +132,8 @@ namespace PointingMagnifier.Tests
                 WaitFor(() => listener.IsListening);
                 Thread.Sleep(200);
 
-                using (TcpClient client = new TcpClient())
+                // Opens a connection and shakes hands as a browser does.
+                NetworkStream Connect(TcpClient client)
                 {
                     client.Connect(IPAddress.Loopback, port);
                     NetworkStream stream = client.GetStream();
@@ -133,26 +144,53 @@ namespace PointingMagnifier.Tests
                     string answer = "HTTP/1.1 101 Switching Protocols" + nl + "Connection: Upgrade" + nl + "Upgrade: websocket" + nl
                         + "Sec-WebSocket-Accept: s3pPLMBiTxaQ9kYGzzhZRbK+xOo=" + nl + nl;
                     Assert.Equal(answer, Read(stream, Encoding.UTF8.GetByteCount(answer)));
+                    return stream;
+                }
 
-                    // A masked text frame from the client.
+                // A masked frame from the client; opcode 1 is text, 9 a ping.
+                byte[] Frame(int opcode, string text)
+                {
                     byte[] mask = { 0x37, 0xfa, 0x21, 0x3d };
-                    byte[] payload = Encoding.UTF8.GetBytes("Hello");
+                    byte[] payload = Encoding.UTF8.GetBytes(text);
                     byte[] frame = new byte[6 + payload.Length];
-                    frame[0] = 0x81;
+                    frame[0] = (byte)(0x80 | opcode);
                     frame[1] = (byte)(0x80 | payload.Length);
                     Array.Copy(mask, 0, frame, 2, 4);
                     for (int i = 0; i < payload.Length; i++)
                     {
                         frame[6 + i] = (byte)(payload[i] ^ mask[i % 4]);
                     }
-                    stream.Write(frame, 0, frame.Length);
+                    return frame;
+                }
+
+                using (TcpClient client = new TcpClient())
+                {
+                    NetworkStream stream = Connect(client);
+                    stream.Write(Frame(1, "Hello"), 0, 11);
                     WaitFor(() => received.Count == 1);
                     Assert.Equal(new[] { "Hello" }, received.ToArray());
+
+                    // Two frames and a ping in one write, the second frame cut short.
+                    byte[] frames = Frame(1, "Two").Concat(Frame(9, "p")).Concat(Frame(1, "World")).ToArray();
+                    stream.Write(frames, 0, frames.Length - 3);
+                    Thread.Sleep(200);
+                    stream.Write(frames, frames.Length - 3, 3);
+                    WaitFor(() => received.Count == 3);
+                    Assert.Equal(new[] { "Hello", "Two", "World" }, received.ToArray());
 
                     Assert.True(listener.Send("Hi"));
                     Assert.Equal(new byte[] { 0x81, 2, (byte)'H', (byte)'i' }, ReadBytes(stream, 4));
                     Assert.True(listener.Send(new string('x', 300)));
                     Assert.Equal(new byte[] { 0x81, 126, 0x01, 0x2c }, ReadBytes(stream, 4));
+                }
+
+                // Once the first client has closed, the listener takes the next one.
+                using (TcpClient client = new TcpClient())
+                {
+                    NetworkStream stream = Connect(client);
+                    stream.Write(Frame(1, "Again"), 0, 11);
+                    WaitFor(() => received.Count == 4);
+                    Assert.Equal("Again", received[3]);
                     listener.End();
                 }
             }

@@ -99,14 +99,22 @@ namespace AlreNor.Controls
                 _preventReentry = true; // don't revert next time
                 if (Value > _lastValue)
                 {
-                    // Snaps one step in the direction of the change. With Increment 2, going from
-                    // 4 to 5 gives 6, and going from 4 to 3 gives 2.
-                    Value = _lastValue + Increment;
+                    // Snaps one step in the direction of the change, or back to the last value
+                    // when that step would leave the range. With Increment 2, going from 4 to 5
+                    // gives 6, and going from 4 to 3 gives 2.
+                    Value = _lastValue + Increment <= Maximum ? _lastValue + Increment : _lastValue;
                 }
                 else if (Value < _lastValue)
                 {
-                    Value = _lastValue - Increment;
+                    Value = _lastValue - Increment >= Minimum ? _lastValue - Increment : _lastValue;
                 }
+                else
+                {
+                    // Even was switched: the value moves one up, or one down at the maximum.
+                    Value = Value < Maximum ? Value + 1 : Value - 1;
+                }
+                // Setting Value to what it already is raises nothing, so the flag is cleared here.
+                _preventReentry = false;
             }
 
             _lastValue = Value;

@@ -158,6 +158,9 @@ namespace AlreNor.Controls
       // screen.
       if (ttValue.Active)
         ttValue.Hide(this);
+
+      // The next opening shows the tip of its highlighted item again, even the same one.
+      _lastHiIdx = -1;
     }
     #endregion Overrides
 
@@ -312,10 +315,10 @@ namespace AlreNor.Controls
         var itemHeight = junk.bottom - junk.top;
         var y = (ttValue.IsBalloon ? junk.bottom + itemHeight : junk.bottom + itemHeight / 2 - 1) + _offset.Y;
       
-        // Indexes beyond the end of TipStrings keep the item text, so TipStrings may be shorter
-        // than Items.
+        // Indexes beyond the end of TipStrings, and null entries, keep the item text, so
+        // TipStrings may be shorter than Items.
         if(_tipStrings != null && idx < _tipStrings.Length)
-          tts = _tipStrings[idx].ToString();
+          tts = _tipStrings[idx] ?? tts;
 
         if (_duration != DefaultDuration)
           ttValue.Show(tts, this, x, y, _duration);
@@ -345,7 +348,8 @@ namespace AlreNor.Controls
     /// </summary>
     private void InitializeComponent()
     {
-      ttValue = new System.Windows.Forms.ToolTip();
+      components = new System.ComponentModel.Container();
+      ttValue = new System.Windows.Forms.ToolTip(components);
       SuspendLayout();
       // 
       // ttValue

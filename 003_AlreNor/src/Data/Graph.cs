@@ -645,14 +645,11 @@ namespace AlreNor.Data
 
             for ( int n = 0; n < _nodes.Count; n++ )
             {
-                // Each link sits in both ends' lists, so it is reported once as outgoing by its
-                // start and once as incoming by its end. The returned count is twice the number of
-                // links.
-                List<Connection> nodeConnections = _nodes[n].GetAllConnections( wantCircular );
+                // Each link sits in both ends' lists, so only its start reports it, as outgoing,
+                // and each link is returned once.
+                List<Connection> nodeConnections = _nodes[n].GetOutgoingConnections( wantCircular );
                 if ( nodeConnections != null && nodeConnections.Count > 0 )
                 {
-                    // The list holds each link from both ends' point of view. Because
-                    // Connection.Equals compares ends and weight, those two entries compare equal.
                     connections.AddRange( nodeConnections );
                 }
             }
@@ -665,8 +662,6 @@ namespace AlreNor.Data
         /// </summary>
         public override string ToString()
         {
-            // Because of the double counting in GetAllConnections, a graph with a single link
-            // reports Connections: 2.
             return string.Format( "Nodes: {0}; Connections: {1}", Count, GetAllConnections( true ).Count );
         }
 
@@ -872,9 +867,8 @@ namespace AlreNor.Data
             /// </summary>
             public override int GetHashCode()
             {
-                // This is the reference hash, while Equals compares by value. Equal connections
-                // can therefore hash differently, and hash-based sets will not merge them.
-                return base.GetHashCode();
+                // Built from what Equals compares, so equal connections hash alike.
+                return ( From?.GetHashCode() ?? 0 ) ^ ( ( To?.GetHashCode() ?? 0 ) * 31 ) ^ Weight.GetHashCode();
             }
 
             private Node _from, _to;

@@ -69,6 +69,8 @@ namespace AlreNor.Net
                 catch (Exception ex)
                 {
                     Console.Write(ex.Message);
+                    // the caller learns that the old address is kept
+                    throw;
                 }
             }
         }
@@ -206,8 +208,8 @@ namespace AlreNor.Net
                     // get stream
                     _clientStream = tcpClient.GetStream();
 
-                    // wait for response
-                    while (!_clientStream.DataAvailable)
+                    // wait for response, or for the client to close, which leaves nothing to read
+                    while (!_clientStream.DataAvailable && !tcpClient.Client.Poll(0, SelectMode.SelectRead))
                     {
                         Thread.Sleep(0);
                     }
@@ -218,13 +220,17 @@ namespace AlreNor.Net
                     string msgString = String.Empty;
                     // index of last read
                     int read = 0;
+                    // keeps the start of a character split across two reads
+                    Decoder utf8 = System.Text.Encoding.UTF8.GetDecoder();
 
                     // read the incoming bytes until none remain in the stream
                     // read() returns 0 when no more bytes remain to be read
                     while ((read = _clientStream.Read(msgByteArray, 0, msgByteArray.Length)) != 0)
                     {
                         // get a string from the byte array using UTF8 encoding
-                        msgString = System.Text.Encoding.UTF8.GetString(msgByteArray, 0, read);
+                        char[] msgChars = new char[utf8.GetCharCount(msgByteArray, 0, read)];
+                        utf8.GetChars(msgByteArray, 0, read, msgChars, 0);
+                        msgString = new string(msgChars);
 
                         // if a general connect is observed, fire event
                         if (NetEvent != null)
@@ -238,8 +244,9 @@ namespace AlreNor.Net
                             _owner.BeginInvoke(NetDataEvent, this, new NetEventArgs(msgString));
                         }
 
-                        // check to see if there is more information coming
-                        while (!_clientStream.DataAvailable)
+                        // check to see if there is more information coming; once the client has
+                        // closed, nothing is available and the next read returns 0
+                        while (!_clientStream.DataAvailable && !tcpClient.Client.Poll(0, SelectMode.SelectRead))
                         {
                             Thread.Sleep(0);
                         }

@@ -48,6 +48,8 @@ namespace AlreNor.Net
                 catch (Exception ex)
                 {
                     Console.WriteLine(ex);
+                    // the caller learns that the old address is kept
+                    throw;
                 }
             }
         }
@@ -104,6 +106,7 @@ namespace AlreNor.Net
             catch (Exception e)
             {
                 Console.WriteLine(e);
+                _client?.Close();
                 _client = null;
                 connected = false;
             }

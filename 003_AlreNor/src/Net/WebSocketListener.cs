@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
@@ -157,8 +158,8 @@ namespace AlreNor.Net
                     // get stream
                     _clientStream = tcpClient.GetStream();
 
-                    // wait for response
-                    while (!_clientStream.DataAvailable)
+                    // wait for response, or for the client to close, which leaves nothing to read
+                    while (!_clientStream.DataAvailable && !tcpClient.Client.Poll(0, SelectMode.SelectRead))
                     {
                         Thread.Sleep(0);
                     }
@@ -169,6 +170,8 @@ namespace AlreNor.Net
                     string msgString = String.Empty;
                     // index of last read
                     int read = 0;
+                    // received frame bytes not yet decoded, the start of a frame cut short
+                    Byte[] frames = new Byte[0];
 
                     // read the incoming bytes until none remain in the stream
                     // read() returns 0 when no more bytes remain to be read
@@ -197,24 +200,41 @@ namespace AlreNor.Net
                         }
                         else
                         {
+                            // a read may hold several frames and end inside one, so the bytes are
+                            // added to those kept and each whole frame is taken in turn
+                            int kept = frames.Length;
+                            Array.Resize(ref frames, kept + read);
+                            Array.Copy(msgByteArray, 0, frames, kept, read);
+                            int frameLength;
+
                             // decode the WebSocket message
-                            msgString = DecodeMessage(msgByteArray);
-
-                            // if a general connect is observed, fire event
-                            if (NetEvent != null)
+                            while ((msgString = DecodeMessage(frames, out frameLength)) != null)
                             {
-                                _owner.BeginInvoke(NetEvent);
-                            }
+                                // control frames (opcodes 8 to 15: close, ping, pong) carry no data
+                                bool isData = (frames[0] & 0x08) == 0;
+                                frames = frames.Skip(frameLength).ToArray();
+                                if (!isData)
+                                {
+                                    continue;
+                                }
 
-                            // if a packet is received, fire packet string event
-                            if (NetDataEvent != null)
-                            {
-                                _owner.BeginInvoke(NetDataEvent, this, new NetEventArgs(msgString));
+                                // if a general connect is observed, fire event
+                                if (NetEvent != null)
+                                {
+                                    _owner.BeginInvoke(NetEvent);
+                                }
+
+                                // if a packet is received, fire packet string event
+                                if (NetDataEvent != null)
+                                {
+                                    _owner.BeginInvoke(NetDataEvent, this, new NetEventArgs(msgString));
+                                }
                             }
                         }
 
-                        // check to see if there is more information coming
-                        while (!_clientStream.DataAvailable)
+                        // check to see if there is more information coming; once the client has
+                        // closed, nothing is available and the next read returns 0
+                        while (!_clientStream.DataAvailable && !tcpClient.Client.Poll(0, SelectMode.SelectRead))
                         {
                             Thread.Sleep(0);
                         }
@@ -244,6 +264,13 @@ namespace AlreNor.Net
             }
             finally
             {
+                // close the client stream
+                if (_clientStream != null)
+                {
+                    _clientStream.Close();
+                    _clientStream = null;
+                }
+
                 // stop listening
                 if (_server != null)
                 {
@@ -256,19 +283,21 @@ namespace AlreNor.Net
         /// <summary>
         /// Decode a WebSocket message.
         /// </summary>
-        /// <param name="buffer">A byte buffer.</param>
-        /// <returns>Returns the decoded string.</returns>
-        private string DecodeMessage(Byte[] buffer)
+        /// <param name="buffer">A byte buffer that starts with a frame.</param>
+        /// <param name="frameLength">The length of the whole frame.</param>
+        /// <returns>Returns the decoded string, or null while the buffer holds no whole frame.</returns>
+        private string DecodeMessage(Byte[] buffer, out int frameLength)
         {
             byte[] key = new byte[4];
             Byte[] encoded;
+            frameLength = 0;
 
             if (buffer == null || buffer.Length < 2)
             {
-                return String.Empty;
+                return null;
             }
 
-            uint actualLength = buffer[1] & (uint)127;
+            ulong actualLength = buffer[1] & (uint)127;
             int lenbytes = 2;
 
             if (actualLength == 126)
@@ -282,11 +311,22 @@ namespace AlreNor.Net
 
             if (buffer.Length < lenbytes + 4)
             {
-                return String.Empty;
+                return null;
             }
 
+            // the longer lengths follow in network byte order (most significant byte first)
+            for (int i = 2; i < lenbytes; i++)
+            {
+                actualLength = (i == 2 ? 0 : actualLength << 8) | buffer[i];
+            }
+            if ((ulong)(buffer.Length - lenbytes - 4) < actualLength)
+            {
+                return null;
+            }
+            frameLength = lenbytes + 4 + (int)actualLength;
+
             Array.Copy(buffer, lenbytes, key, 0, 4);
-            encoded = new byte[buffer.Length - lenbytes - 4];
+            encoded = new byte[actualLength];
             Array.Copy(buffer, lenbytes + 4, encoded, 0, encoded.Length);
 
             Byte[] decoded = new byte[encoded.Length];

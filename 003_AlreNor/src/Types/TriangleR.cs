@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.Drawing.Drawing2D;
 
 using AlreNor;
@@ -90,7 +91,8 @@ namespace AlreNor.Types
         /// <returns>A string showing the triangle's vertices.</returns>
         public override string ToString()
         {
-            return String.Format("{{V1=({0},{1}), V2=({2},{3}), V3=({4},{5})}}",
+            // The invariant culture keeps the decimal point, so the commas only separate numbers.
+            return String.Format(CultureInfo.InvariantCulture, "{{V1=({0},{1}), V2=({2},{3}), V3=({4},{5})}}",
                 _v1.X, _v1.Y, _v2.X, _v2.Y, _v3.X, _v3.Y);
         }
 
@@ -111,29 +113,29 @@ namespace AlreNor.Types
             {
                 int iv1 = s.IndexOf("V1"),     // find V1
                     icom = s.IndexOf(',', iv1 + 4); // find first comma
-                v1.X = Double.Parse(s.Substring(iv1 + 4, icom - (iv1 + 4)));
+                v1.X = Double.Parse(s.Substring(iv1 + 4, icom - (iv1 + 4)), CultureInfo.InvariantCulture);
 
                 iv1 = icom + 1;                 // find last paren after comma
                 icom = s.IndexOf(')', iv1);
-                v1.Y = Double.Parse(s.Substring(iv1, icom - iv1));
+                v1.Y = Double.Parse(s.Substring(iv1, icom - iv1), CultureInfo.InvariantCulture);
 
 
                 iv1 = s.IndexOf("V2");     // find V2
                 icom = s.IndexOf(',', iv1 + 4); // find first comma
-                v2.X = Double.Parse(s.Substring(iv1 + 4, icom - (iv1 + 4)));
+                v2.X = Double.Parse(s.Substring(iv1 + 4, icom - (iv1 + 4)), CultureInfo.InvariantCulture);
 
                 iv1 = icom + 1;                 // find last paren after comma
                 icom = s.IndexOf(')', iv1);
-                v2.Y = Double.Parse(s.Substring(iv1, icom - iv1));
+                v2.Y = Double.Parse(s.Substring(iv1, icom - iv1), CultureInfo.InvariantCulture);
 
 
                 iv1 = s.IndexOf("V3");     // find V3
                 icom = s.IndexOf(',', iv1 + 4); // find first comma
-                v3.X = Double.Parse(s.Substring(iv1 + 4, icom - (iv1 + 4)));
+                v3.X = Double.Parse(s.Substring(iv1 + 4, icom - (iv1 + 4)), CultureInfo.InvariantCulture);
 
                 iv1 = icom + 1;                 // find last paren after comma
                 icom = s.IndexOf(')', iv1);
-                v3.Y = Double.Parse(s.Substring(iv1, icom - iv1));
+                v3.Y = Double.Parse(s.Substring(iv1, icom - iv1), CultureInfo.InvariantCulture);
                 
 
                 tri = new TriangleR(v1, v2, v3);

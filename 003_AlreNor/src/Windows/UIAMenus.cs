@@ -137,9 +137,9 @@ namespace AlreNor.Windows
         /// </summary> 
         protected virtual void OnMenuOpened(IntPtr e)
         {
-            // BeginInvoke runs handlers asynchronously on pool threads, and it throws if more than
-            // one handler is subscribed. No EndInvoke is called.
-            if (MenuOpened != null) MenuOpened.BeginInvoke(this, e, null, null);
+            // The handlers run asynchronously on a pool thread, each in turn.
+            EventHandler<IntPtr> handler = MenuOpened;
+            if (handler != null) ThreadPool.QueueUserWorkItem(state => handler(this, e));
         }
 
         /// <summary> 
@@ -147,7 +147,8 @@ namespace AlreNor.Windows
         /// </summary> 
         protected virtual void OnMenuClosed(IntPtr e)
         {
-            if (MenuClosed != null) MenuClosed.BeginInvoke(this, e, null, null);
+            EventHandler<IntPtr> handler = MenuClosed;
+            if (handler != null) ThreadPool.QueueUserWorkItem(state => handler(this, e));
         }
 
         /// <summary>

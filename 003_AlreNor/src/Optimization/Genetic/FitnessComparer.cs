@@ -9,8 +9,8 @@ namespace AlreNor.Optimization.Genetic
     public class FitnessComparer : IComparer<Organism>
     {
         /// <summary>
-        /// Kept for the comparer's whole life; it is handed to ComputeFitness on every comparison
-        /// that cannot use cached values.
+        /// Kept for the comparer's whole life; it is handed to ComputeFitness for every organism
+        /// that has no fitness assigned at birth.
         /// </summary>
         private object _state;
 
@@ -32,18 +32,10 @@ namespace AlreNor.Optimization.Genetic
             // if there was a fitness assigned at birth, use that instead of the fitness function
             // this relates to or avoids issues with non-deterministic initialization routines;
             double xx, yy;
-            // Cached values are used only when both organisms have one, so the two sides are
-            // always scored the same way.
-            if (x.FitnessAssignedAtBirth && y.FitnessAssignedAtBirth)
-            {
-                xx = x.GetFitness();
-                yy = y.GetFitness();
-            }
-            else
-            {
-                xx = x.ComputeFitness(_state);
-                yy = y.ComputeFitness(_state);
-            }
+            // Each organism is scored on its own, so it gets the same score in every comparison
+            // whatever its partner.
+            xx = x.FitnessAssignedAtBirth ? x.GetFitness() : x.ComputeFitness(_state);
+            yy = y.FitnessAssignedAtBirth ? y.GetFitness() : y.ComputeFitness(_state);
 
             // a higher fitness is better
             if (xx > yy)
