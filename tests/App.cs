@@ -58,6 +58,18 @@ namespace PointingMagnifier.Tests
             while (DateTime.Now < end);
         }
 
+        /// <summary>
+        /// Pumps messages until done holds, or for five seconds at the most.
+        /// </summary>
+        public static void WaitFor(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(5);
+            while (!done() && DateTime.Now < end)
+            {
+                Pump(20);
+            }
+        }
+
         public static T Get<T>(Control root, string name) where T : Control
         {
             return (T)root.Controls.Find(name, true).Single();

@@ -266,10 +266,7 @@ namespace PointingMagnifier.Tests
             watcher.MenuClosed += (s, e) => Interlocked.Add(ref heard, 10);
             watcher.MenuClosed += (s, e) => Interlocked.Add(ref heard, 10);
             watcher.Raise(new IntPtr(42));
-            for (int i = 0; i < 100 && heard < 22; i++)
-            {
-                Thread.Sleep(20);
-            }
+            App.WaitFor(() => heard == 22);
             Assert.Equal(22, heard);
         }
     }

@@ -1,5 +1,7 @@
 using System;
 using System.Drawing;
+using System.Globalization;
+using System.Threading;
 using AlreNor.Extensions;
 using AlreNor.Types;
 using Xunit;
@@ -32,8 +34,8 @@ namespace PointingMagnifier.Tests
             Assert.Equal(TriangleR.Empty, TriangleR.FromString("not a triangle"));
 
             // The text is the same where the decimal separator is a comma.
-            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
-            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
             try
             {
                 Assert.Equal("{V1=(1.5,-2), V2=(3,4.25), V3=(-6,7)}", u.ToString());
@@ -41,7 +43,7 @@ namespace PointingMagnifier.Tests
             }
             finally
             {
-                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                Thread.CurrentThread.CurrentCulture = culture;
             }
         }
 

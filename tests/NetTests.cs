@@ -46,15 +46,6 @@ namespace PointingMagnifier.Tests
             return port;
         }
 
-        private static void WaitFor(Func<bool> done)
-        {
-            DateTime end = DateTime.Now.AddSeconds(5);
-            while (!done() && DateTime.Now < end)
-            {
-                App.Pump(20);
-            }
-        }
-
         private static byte[] ReadBytes(NetworkStream stream, int count)
         {
             stream.ReadTimeout = 5000;
@@ -87,7 +78,7 @@ namespace PointingMagnifier.Tests
                 listener.NetDataEvent += (s, e) => received.Add(e.Data);
                 listener.NetEvent += (s, e) => connects++;
                 listener.Start();
-                WaitFor(() => listener.IsListening);
+                App.WaitFor(() => listener.IsListening);
                 Thread.Sleep(200);
 
                 Sender sender = new Sender();
@@ -95,7 +86,7 @@ namespace PointingMagnifier.Tests
                 sender.Port = port;
                 Assert.True(sender.Connect());
                 Assert.True(sender.Send("hello"));
-                WaitFor(() => received.Count == 1 && connects == 1);
+                App.WaitFor(() => received.Count == 1 && connects == 1);
                 Assert.Equal(new[] { "hello" }, received.ToArray());
 
                 Assert.True(listener.Send("back"));
@@ -108,7 +99,7 @@ namespace PointingMagnifier.Tests
                 next.Port = port;
                 Assert.True(next.Connect());
                 Assert.True(next.Send("again"));
-                WaitFor(() => received.Count == 2);
+                App.WaitFor(() => received.Count == 2);
                 Assert.Equal(new[] { "hello", "again" }, received.ToArray());
                 listener.End();
                 Assert.False(listener.IsConnected);
@@ -129,7 +120,7 @@ namespace PointingMagnifier.Tests
                 List<string> received = new List<string>();
                 listener.NetDataEvent += (s, e) => received.Add(e.Data);
                 listener.Start();
-                WaitFor(() => listener.IsListening);
+                App.WaitFor(() => listener.IsListening);
                 Thread.Sleep(200);
 
                 // Opens a connection and shakes hands as a browser does.
@@ -167,7 +158,7 @@ namespace PointingMagnifier.Tests
                 {
                     NetworkStream stream = Connect(client);
                     stream.Write(Frame(1, "Hello"), 0, 11);
-                    WaitFor(() => received.Count == 1);
+                    App.WaitFor(() => received.Count == 1);
                     Assert.Equal(new[] { "Hello" }, received.ToArray());
 
                     // Two frames and a ping in one write, the second frame cut short.
@@ -175,7 +166,7 @@ namespace PointingMagnifier.Tests
                     stream.Write(frames, 0, frames.Length - 3);
                     Thread.Sleep(200);
                     stream.Write(frames, frames.Length - 3, 3);
-                    WaitFor(() => received.Count == 3);
+                    App.WaitFor(() => received.Count == 3);
                     Assert.Equal(new[] { "Hello", "Two", "World" }, received.ToArray());
 
                     Assert.True(listener.Send("Hi"));
@@ -189,7 +180,7 @@ namespace PointingMagnifier.Tests
                 {
                     NetworkStream stream = Connect(client);
                     stream.Write(Frame(1, "Again"), 0, 11);
-                    WaitFor(() => received.Count == 4);
+                    App.WaitFor(() => received.Count == 4);
                     Assert.Equal("Again", received[3]);
                     listener.End();
                 }
