@@ -3,8 +3,8 @@
 # beside it, on an Xvfb screen when no display is set.
 set -euo pipefail
 cd "$(dirname "$0")"
-dotnet build 002_PointingMagnifier/PointingMagnifier.csproj -nologo -v q
-exe=002_PointingMagnifier/bin/Debug/net48/PointingMagnifier.exe
+dotnet build PointingMagnifier/PointingMagnifier.csproj -nologo -v q
+exe=PointingMagnifier/bin/Debug/net48/PointingMagnifier.exe
 if [ -n "${DISPLAY:-}" ]; then
   exec mono "$exe"
 fi
