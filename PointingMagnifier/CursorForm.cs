@@ -288,9 +288,9 @@ namespace PointingMagnifier
 				if( WindowEx.GetInputTransparent( Handle ) )
 				{
 					// The thick border shows that the form is currently click-through.
-					Pen whitePen = new Pen( _main.Model.Color, 4 );
-					e.Graphics.DrawEllipse( whitePen, 0, 0, Width, Height );
-					whitePen.Dispose();
+					Pen borderPen = new Pen( _main.Model.Color, 4 );
+					e.Graphics.DrawEllipse( borderPen, 0, 0, Width, Height );
+					borderPen.Dispose();
 				}
 
 				// we're done with this work now
@@ -315,7 +315,7 @@ namespace PointingMagnifier
 
 				// draw gripping pins to suggest draggability
 				Point center = new Point( Width / 2, Height / 2 );
-				Win32.POINT pos = Win32.POINT.Empty;
+				Win32.POINT pt = Win32.POINT.Empty;
 				IntPtr hdc = e.Graphics.GetHdc();
 
 				// white knurling on the default color, inverted knurling otherwise
@@ -329,40 +329,40 @@ namespace PointingMagnifier
 				}
 
 				//  knurling on top
-				Point pos1 = new Point( center.X, border / 2 );
-				Win32.MoveToEx( hdc, pos1.X - 9, pos1.Y - 4, ref pos );
-				Win32.LineTo( hdc, pos1.X + KnurlingLength, pos1.Y - 4 );
-				Win32.MoveToEx( hdc, pos1.X - 9, pos1.Y, ref pos );
-				Win32.LineTo( hdc, pos1.X + KnurlingLength, pos1.Y );
-				Win32.MoveToEx( hdc, pos1.X - 9, pos1.Y + 4, ref pos );
-				Win32.LineTo( hdc, pos1.X + KnurlingLength, pos1.Y + 4 );
+				Point top = new Point( center.X, border / 2 );
+				Win32.MoveToEx( hdc, top.X - 9, top.Y - 4, ref pt );
+				Win32.LineTo( hdc, top.X + KnurlingLength, top.Y - 4 );
+				Win32.MoveToEx( hdc, top.X - 9, top.Y, ref pt );
+				Win32.LineTo( hdc, top.X + KnurlingLength, top.Y );
+				Win32.MoveToEx( hdc, top.X - 9, top.Y + 4, ref pt );
+				Win32.LineTo( hdc, top.X + KnurlingLength, top.Y + 4 );
 
 				// knurling on bottom
-				Point pos2 = new Point( center.X, Height - border / 2 );
-				Win32.MoveToEx( hdc, pos2.X - 9, pos2.Y - 4, ref pos );
-				Win32.LineTo( hdc, pos2.X + KnurlingLength, pos2.Y - 4 );
-				Win32.MoveToEx( hdc, pos2.X - 9, pos2.Y, ref pos );
-				Win32.LineTo( hdc, pos2.X + KnurlingLength, pos2.Y );
-				Win32.MoveToEx( hdc, pos2.X - 9, pos2.Y + 4, ref pos );
-				Win32.LineTo( hdc, pos2.X + KnurlingLength, pos2.Y + 4 );
+				Point bottom = new Point( center.X, Height - border / 2 );
+				Win32.MoveToEx( hdc, bottom.X - 9, bottom.Y - 4, ref pt );
+				Win32.LineTo( hdc, bottom.X + KnurlingLength, bottom.Y - 4 );
+				Win32.MoveToEx( hdc, bottom.X - 9, bottom.Y, ref pt );
+				Win32.LineTo( hdc, bottom.X + KnurlingLength, bottom.Y );
+				Win32.MoveToEx( hdc, bottom.X - 9, bottom.Y + 4, ref pt );
+				Win32.LineTo( hdc, bottom.X + KnurlingLength, bottom.Y + 4 );
 
 				// knurling on left side
-				Point pos3 = new Point( border / 2, center.Y );
-				Win32.MoveToEx( hdc, pos3.X - 4, pos3.Y - 9, ref pos );
-				Win32.LineTo( hdc, pos3.X - 4, pos3.Y + KnurlingLength );
-				Win32.MoveToEx( hdc, pos3.X, pos3.Y - 9, ref pos );
-				Win32.LineTo( hdc, pos3.X, pos3.Y + KnurlingLength );
-				Win32.MoveToEx( hdc, pos3.X + 4, pos3.Y - 9, ref pos );
-				Win32.LineTo( hdc, pos3.X + 4, pos3.Y + KnurlingLength );
+				Point left = new Point( border / 2, center.Y );
+				Win32.MoveToEx( hdc, left.X - 4, left.Y - 9, ref pt );
+				Win32.LineTo( hdc, left.X - 4, left.Y + KnurlingLength );
+				Win32.MoveToEx( hdc, left.X, left.Y - 9, ref pt );
+				Win32.LineTo( hdc, left.X, left.Y + KnurlingLength );
+				Win32.MoveToEx( hdc, left.X + 4, left.Y - 9, ref pt );
+				Win32.LineTo( hdc, left.X + 4, left.Y + KnurlingLength );
 
 				// knurling on right side
-				Point pos4 = new Point( Width - border / 2, center.Y );
-				Win32.MoveToEx( hdc, pos4.X - 4, pos4.Y - 9, ref pos );
-				Win32.LineTo( hdc, pos4.X - 4, pos4.Y + KnurlingLength );
-				Win32.MoveToEx( hdc, pos4.X, pos4.Y - 9, ref pos );
-				Win32.LineTo( hdc, pos4.X, pos4.Y + KnurlingLength );
-				Win32.MoveToEx( hdc, pos4.X + 4, pos4.Y - 9, ref pos );
-				Win32.LineTo( hdc, pos4.X + 4, pos4.Y + KnurlingLength );
+				Point right = new Point( Width - border / 2, center.Y );
+				Win32.MoveToEx( hdc, right.X - 4, right.Y - 9, ref pt );
+				Win32.LineTo( hdc, right.X - 4, right.Y + KnurlingLength );
+				Win32.MoveToEx( hdc, right.X, right.Y - 9, ref pt );
+				Win32.LineTo( hdc, right.X, right.Y + KnurlingLength );
+				Win32.MoveToEx( hdc, right.X + 4, right.Y - 9, ref pt );
+				Win32.LineTo( hdc, right.X + 4, right.Y + KnurlingLength );
 
 				// The hdc must be released before the Graphics is used again.
 				e.Graphics.ReleaseHdc( hdc );
@@ -1046,13 +1046,13 @@ namespace PointingMagnifier
 			Rectangle fromRect = new Rectangle( Center.X - radius, Center.Y - radius, radius * 2, radius * 2 );
 
 			// map the point from the lens bounds and remove the offset
-			Point mapped2 = (Point)GeotrigEx.MapPoint( (PointR)lensPt, (RectangleR)Bounds, (RectangleR)fromRect );
+			Point mapped = (Point)GeotrigEx.MapPoint( (PointR)lensPt, (RectangleR)Bounds, (RectangleR)fromRect );
 			// Maps from the lens bounds onto the unmagnified square of model radius around Center,
 			// then removes _offset. With a 300-px lens and radius 50, a point 30 px right of the
 			// lens center maps 10 px right of it. Callers pass screen coordinates of a point on
 			// the lens.
-			mapped2.Offset( -_offset.Width, -_offset.Height );
-			return mapped2;
+			mapped.Offset( -_offset.Width, -_offset.Height );
+			return mapped;
 		}
 
 		/// <summary>
@@ -1258,7 +1258,7 @@ namespace PointingMagnifier
 		{
 			// if we're still animating...
 			long now = TimeEx.NowMs;
-			MouseEventArgs e2 = (MouseEventArgs)e;
+			MouseEventArgs mouseArgs = (MouseEventArgs)e;
 			if( now - _tStartDwellAnimation <= _main.Model.ClickThruTime )
 			{
 				// animate the dwell fill
@@ -1285,9 +1285,9 @@ namespace PointingMagnifier
 				// hides it from this form's own handlers. The form then turns input-transparent so
 				// the up lands on the window under _downPt. The up pumps messages only when that
 				// window is not the main form.
-				Synthesize( MouseEx.ButtonAction.Down, e2.Button, true );
+				Synthesize( MouseEx.ButtonAction.Down, mouseArgs.Button, true );
 				IntPtr hWnd = MakeMeTransparent( _downPt );
-				Synthesize( MouseEx.ButtonAction.Up, e2.Button, hWnd != _main.Handle );
+				Synthesize( MouseEx.ButtonAction.Up, mouseArgs.Button, hWnd != _main.Handle );
 				_pointer.Unfreeze( _downPt );
 			}
 		}
@@ -1296,7 +1296,7 @@ namespace PointingMagnifier
 		{
 			// stop the timer
 			stmrLensDwell.Stop();
-			MouseEventArgs e2 = (MouseEventArgs)e;
+			MouseEventArgs mouseArgs = (MouseEventArgs)e;
 
 			// set mouse state
 			_mouse = MouseState.DwellInsideLens;
@@ -1309,9 +1309,9 @@ namespace PointingMagnifier
 
 			// synthesize mouse click
 			_pointer.Freeze( _downPt );
-			Synthesize( MouseEx.ButtonAction.Down, e2.Button, true );
+			Synthesize( MouseEx.ButtonAction.Down, mouseArgs.Button, true );
 			IntPtr hWnd = MakeMeTransparent( _downPt );
-			Synthesize( MouseEx.ButtonAction.Up, e2.Button, hWnd != _main.Handle );
+			Synthesize( MouseEx.ButtonAction.Up, mouseArgs.Button, hWnd != _main.Handle );
 			_pointer.Unfreeze( _downPt );
 		}
 		
@@ -1344,9 +1344,9 @@ namespace PointingMagnifier
 					// returns the point unchanged. Movement beyond SystemInformation.DragSize
 					// turns the press into a drag.
 					Point dragPoint = LensPointToScreen( e.Location );
-					Size movement = SystemInformation.DragSize;
-					if( Math.Abs( dragPoint.X - _downPt.X ) > movement.Width ||
-						Math.Abs( dragPoint.Y - _downPt.Y ) > movement.Height )
+					Size dragSize = SystemInformation.DragSize;
+					if( Math.Abs( dragPoint.X - _downPt.X ) > dragSize.Width ||
+						Math.Abs( dragPoint.Y - _downPt.Y ) > dragSize.Height )
 					{
 						// kill this timer if he tries to drag away
 						stmrCursorFill.Stop();
@@ -1506,10 +1506,10 @@ namespace PointingMagnifier
 				// determine if user is dragging now
 				Point screenDragPoint = PointToScreen( e.Location );
 				Point lensDragPoint = LensPointToScreen( screenDragPoint );
-				Size movement = SystemInformation.DragSize;
+				Size dragSize = SystemInformation.DragSize;
 				
-				if( Math.Abs( lensDragPoint.X - _downPt.X ) > movement.Width ||
-					Math.Abs( lensDragPoint.Y - _downPt.Y ) > movement.Height )
+				if( Math.Abs( lensDragPoint.X - _downPt.X ) > dragSize.Width ||
+					Math.Abs( lensDragPoint.Y - _downPt.Y ) > dragSize.Height )
 				{
 					// kill this timer if he tries to drag away
 					stmrLensDwell.Stop();
@@ -1693,10 +1693,10 @@ namespace PointingMagnifier
 		{
 			// stop the timer
 			stmrLensClick.Stop();
-			MouseEventArgs e2 = (MouseEventArgs)e;
+			MouseEventArgs mouseArgs = (MouseEventArgs)e;
 			
 			// find the screen point under the clicked lens point
-			Point pos = PointToScreen( e2.Location );
+			Point pos = PointToScreen( mouseArgs.Location );
 			// Mapped before Demagnify, which shrinks the form and clears _offset.
 			Point screenPt = LensPointToScreen( pos );
 			
@@ -1711,7 +1711,7 @@ namespace PointingMagnifier
 			
 			// let the click pass through to the window underneath
 			MakeMeTransparent( screenPt );
-			Synthesize( MouseEx.ButtonAction.Click, e2.Button, true );
+			Synthesize( MouseEx.ButtonAction.Click, mouseArgs.Button, true );
 			Thread.Sleep( NapTime );
 			
 			if( FormIsAlive )
@@ -1800,10 +1800,10 @@ namespace PointingMagnifier
 				if( Win32.GetForegroundWindow() == _main.Handle )
 				{
 					// one step per wheel notch
-					int mult = e.Delta / SystemInformation.MouseWheelScrollDelta;
+					int notches = e.Delta / SystemInformation.MouseWheelScrollDelta;
 					// One radius step per wheel notch: a delta of 240 at 120 per notch gives +2,
 					// and negative deltas shrink.
-					_main.UpdateRadiusWidget( Radius + mult );
+					_main.UpdateRadiusWidget( Radius + notches );
                     return;
 				}
 				// otherwise.....

@@ -810,7 +810,6 @@ namespace PointingMagnifier
             rect.right = cmdColor.Width;
             rect.bottom = cmdColor.Height;
             StringBuilder text = new StringBuilder("Click");
-            uint format = DT_CENTER_VCENTER_SINGLELINE_NOCLIP;
             IntPtr hFont = cmdColor.Font.ToHfont();
             IntPtr hdc = e.Graphics.GetHdc();
             int oldBkMode = Win32.SetBkMode(hdc, TRANSPARENT);
@@ -828,7 +827,7 @@ namespace PointingMagnifier
                 textColor = (uint)(ColorTranslator.ToWin32(cmdColor.BackColor) ^ 0xFFFFFF);
             }
             uint oldTextColor = Win32.SetTextColor(hdc, textColor);
-            Win32.DrawText(hdc, text, -1, ref rect, format);
+            Win32.DrawText(hdc, text, -1, ref rect, DT_CENTER_VCENTER_SINGLELINE_NOCLIP);
             Win32.SetTextColor(hdc, oldTextColor);
             // The old font is selected back before the HFONT made by ToHfont is deleted, because a
             // font still selected into a DC must not be deleted. The HDC is released last so the
@@ -1025,7 +1024,7 @@ namespace PointingMagnifier
             WarnIfDuplicateShortcuts(keyMagnify);
         }
 
-        private void keyMagnify_ShortcutChanged_1(object sender, Keys e)
+        private void keyMagnify_ShortcutChanged(object sender, Keys e)
         {
             _model.MagnifyKeys = e;
             WarnIfDuplicateShortcuts(keyMagnify);
@@ -1088,7 +1087,7 @@ namespace PointingMagnifier
             numRadius.Value = model.Radius;
             Rectangle screen = GetSmallestScreenRect();
             int side = Math.Min(screen.Width, screen.Height);
-            numMagnification.Maximum = Math.Floor(side / ((decimal)model.Radius * 2m) * 10m) / 10m;
+            numMagnification.Maximum = Math.Floor(side / (model.Radius * 2m) * 10m) / 10m;
             model.Magnification = GeotrigEx.PinValue(model.Magnification, (double)numMagnification.Minimum, (double)numMagnification.Maximum);
             numMagnification.Value = (decimal)model.Magnification;
             numDragBorder.Value = (decimal)model.DragBorderPct;
@@ -2181,7 +2180,7 @@ namespace PointingMagnifier
             this.keyMagnify.Shortcut = ((Keys)((Keys.Control | Keys.F11)));
             this.keyMagnify.Size = new Size(340, 70);
             this.keyMagnify.TabIndex = 6;
-            this.keyMagnify.ShortcutChanged += new EventHandler<Keys>(this.keyMagnify_ShortcutChanged_1);
+            this.keyMagnify.ShortcutChanged += new EventHandler<Keys>(this.keyMagnify_ShortcutChanged);
             // 
             // keySettings
             // 

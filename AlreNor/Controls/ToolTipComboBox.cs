@@ -303,17 +303,17 @@ namespace AlreNor.Controls
     #region Private Methods
     private void ShowTip(int idx, string tts)
     {
-      var junk = new Win32.RECT();
+      var itemRect = new Win32.RECT();
       // A nonzero result means the item rectangle was read; otherwise no tip is shown for this
       // index.
-      if (Win32.SendMessage(_cboListHwnd, LB_GETITEMRECT, (uint)idx, ref junk) != 0)
+      if (Win32.SendMessage(_cboListHwnd, LB_GETITEMRECT, (uint)idx, ref itemRect) != 0)
       {
         // The tip sits 2 pixels right of the item. For an item from top 20 to bottom 36 (height
         // 16), y is 36 + 8 - 1 = 43 for a plain tip and 36 + 16 = 52 for a balloon, before the
         // offset is added.
-        var x = junk.right + 2 + _offset.X;
-        var itemHeight = junk.bottom - junk.top;
-        var y = (ttValue.IsBalloon ? junk.bottom + itemHeight : junk.bottom + itemHeight / 2 - 1) + _offset.Y;
+        var x = itemRect.right + 2 + _offset.X;
+        var itemHeight = itemRect.bottom - itemRect.top;
+        var y = (ttValue.IsBalloon ? itemRect.bottom + itemHeight : itemRect.bottom + itemHeight / 2 - 1) + _offset.Y;
       
         // Indexes beyond the end of TipStrings, and null entries, keep the item text, so
         // TipStrings may be shorter than Items.

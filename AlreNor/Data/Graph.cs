@@ -673,10 +673,10 @@ namespace AlreNor.Data
         {
             if ( obj is Graph )
             {
-                Graph node = (Graph)obj;
+                Graph graph = (Graph)obj;
                 // base.Equals is reference equality, so two graphs with identical nodes and links
                 // are still unequal.
-                return base.Equals( node );
+                return base.Equals( graph );
             }
             else
             {
@@ -739,7 +739,7 @@ namespace AlreNor.Data
             clusters[clusters.Count - 1].Add( first );
 
             // The remnant graph scope is updated when no edge to the first is satisfied by the given closure.
-            var g_plus = new Graph();
+            var remnant = new Graph();
 
             // Re-walk the graph from the selected first node.
             for ( int n = 0; n < graph.Count; n++ )
@@ -770,13 +770,13 @@ namespace AlreNor.Data
                     {
                         // AddNode deduplicates by ID, so a second node with the same ID is dropped
                         // here and is never placed in any cluster.
-                        g_plus.AddNode( node );
+                        remnant.AddNode( node );
                     }
                 }
             }
 
             // Carry on the process with the remnant graph.
-            ClusterHelper( clusters, g_plus, tFn, oFn );
+            ClusterHelper( clusters, remnant, tFn, oFn );
         }
 
         /// <summary>

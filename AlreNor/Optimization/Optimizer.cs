@@ -105,7 +105,7 @@ public abstract class Optimizer
     /// Costs that are exactly 0 are considered solutions.
     /// Thus, a lower bound of 0 is automatically applied.
     /// For non-zero costs, if a SatisficingCost is set, then a cost of at least as small as the satisficing cost is considered a "solution".
-    /// Thus, an upper bound is supplied by the SatisificingCost.
+    /// Thus, an upper bound is supplied by the SatisficingCost.
     /// If the SatisficingCost has not been set, then only a cost of exactly 0 is considered a "solution".
     /// </summary>
     /// <param name="cost"></param>

@@ -31,19 +31,19 @@ namespace AlreNor.Optimization.Genetic
         {
             // if there was a fitness assigned at birth, use that instead of the fitness function
             // this relates to or avoids issues with non-deterministic initialization routines;
-            double xx, yy;
+            double xFitness, yFitness;
             // Each organism is scored on its own, so it gets the same score in every comparison
             // whatever its partner.
-            xx = x.FitnessAssignedAtBirth ? x.GetFitness() : x.ComputeFitness(_state);
-            yy = y.FitnessAssignedAtBirth ? y.GetFitness() : y.ComputeFitness(_state);
+            xFitness = x.FitnessAssignedAtBirth ? x.GetFitness() : x.ComputeFitness(_state);
+            yFitness = y.FitnessAssignedAtBirth ? y.GetFitness() : y.ComputeFitness(_state);
 
             // a higher fitness is better
-            if (xx > yy)
+            if (xFitness > yFitness)
             {
                 // Negative means x sorts first, so List.Sort puts the fittest organism at index 0.
                 return -1;
             }
-            if (xx < yy)
+            if (xFitness < yFitness)
             {
                 return +1;
             }
