@@ -47,7 +47,7 @@ namespace AlreNor.Net
             {
                 Byte[] binMsg = System.Text.Encoding.UTF8.GetBytes(msg);
 
-                // Need to use a MemorySteam to construct a "websocket frame"
+                // Need to use a MemoryStream to construct a "websocket frame"
                 MemoryStream ms = new MemoryStream();
 
                 // Write the first byte:
@@ -55,8 +55,7 @@ namespace AlreNor.Net
                 //  message in a single frame, so that bit is set. This means
                 //  the only other bits in the first byte are the opcode, the
                 //  text message opcode is 0x01, so this byte is: 0x81
-                byte theByte = 0x81;
-                ms.WriteByte(theByte);
+                ms.WriteByte(0x81);
 
                 // Write the second byte:
                 //  If the length of the message is less than 126 bytes, then the
@@ -70,7 +69,7 @@ namespace AlreNor.Net
                 //  If the message is anything longer than 65,535 bytes, we need
                 //  up to 8 more bytes to contain the length
                 //
-                // The second byte always starts with a zero bit (the "maskmask"
+                // The second byte always starts with a zero bit (the "mask"
                 // bit, which should always be 0 by the server) and the next
                 // seven bits are the "payload length" code that specifies more
                 // length bytes are needed
@@ -114,7 +113,7 @@ namespace AlreNor.Net
                     for (int i = 7; i >= 0; i--)
                     {
                         // shift the bits down and mask off the low byte
-                        byte currentByte = (byte)((fullLength >> (i * 8)) & (UInt64)255);
+                        byte currentByte = (byte)((fullLength >> (i * 8)) & 255);
                         ms.WriteByte(currentByte);
                     }
                 }

@@ -430,7 +430,7 @@ namespace AlreNor.Optimization
       numMinTemp.Value = (decimal) _o.MinimumTemperature; // cast to decimal
       // CoolingRate is a fraction and the control shows percent, so 0.03 becomes 3.
       numCooling.Value = (decimal) ( _o.CoolingRate * 100.0 ); // cast to decimal
-      numIterationsPerTemp.Value = (decimal) _o.IterationsPerTemperature; // cast to decimal
+      numIterationsPerTemp.Value = _o.IterationsPerTemperature;
 
       // The designer checks the box before wiring CheckedChanged, so loading a true value raises
       // no event. This call disables the temperature controls anyway.
@@ -474,7 +474,7 @@ namespace AlreNor.Optimization
     /// </summary>
     private void cmdCalcMinTemp_Click( object sender, EventArgs e )
     {
-      numMinTemp.Value = numStartTemp.Value * (decimal) 0.00001;
+      numMinTemp.Value = numStartTemp.Value * 0.00001m;
     }
   }
 }

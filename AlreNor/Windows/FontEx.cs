@@ -9,7 +9,7 @@ namespace AlreNor.Windows
     {
         /// <summary>
         /// Determines if a font name, size, and style exists. Our Exists function is weaker
-        /// than the .NET Font.FamilyInfo.IsStyleAvailable(), which requires GetDC to return DC
+        /// than the .NET Font.FontFamily.IsStyleAvailable(), which requires GetDC to return DC
         /// that we can't get. The .NET Font class, however, on new Font(name,size,style)
         /// does not return an Font.Exists False, even if the face doesn't support the requested
         /// style. It instead provides a default font and size with FontStyle.Regular.

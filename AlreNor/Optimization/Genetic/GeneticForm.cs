@@ -80,14 +80,13 @@ namespace AlreNor.Optimization.Genetic
 			get {
 				// Built fresh from the controls on each read. A percent of 20 gives 0.20, and 0
 				// leaves the exception rate or convergence off.
-				Options o = new Options() {
+				return new Options() {
 					Population = (int) numPopulation.Value,
 					Generations = (int) numGenerations.Value,
 					SurvivalRate = (double) numSurvival.Value / 100,
 					ExceptionRate = (double) numException.Value / 100,
 					Convergences = (int) numConverge.Value
 				};
-				return o;
 			}
 		}
 		/// <summary>When the exception check box is clicked.</summary>
